@@ -39,7 +39,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
 	void Start()
 	{
-		
+		InitializePurchasing();
 	}
 	public void loadLocaledPrizes()
 	{
@@ -75,6 +75,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 			builder.AddProduct(skin, ProductType.NonConsumable);
 			Debug.Log("ADDED " + skin);
 		}
+		UnityPurchasing.Initialize(this, builder);
 	}
 	public List<string> skinIDs;
 

@@ -47,6 +47,7 @@ public class RTTile : MonoBehaviour
         if (spawnable != null)
         {
             Destroy(spawnable.gameObject);
+            spawnable = null;
         }
     }
 

@@ -153,7 +153,7 @@ public class SpawnManager : Singleton<SpawnManager>
             // and combo sum of 0 throws DivideByZeroException.
             if ((int)score / ((int)player.localPosition.x + enemykillCount * 20 + comboTotal) < 1.1)
             {
-                Singleton<MainManager>.Instance.setHighscoreResult(selectedWorldID, (int)score, "HIGHSCORE_KEY_PLACEHOLDER");
+                Singleton<MainManager>.Instance.setHighscoreResult(selectedWorldID, (int)score, "jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok2");
                 Debug.Log("SAVED SCORE:   " + Singleton<MainManager>.Instance.getHighscoreResult(selectedWorldID));
             }else
                 Debug.Log("FALSE HIGHSCORE");
@@ -166,7 +166,7 @@ public class SpawnManager : Singleton<SpawnManager>
 
         // Stats are added for every run before the state is saved, whether or not a new best was
         // stored.
-        Singleton<MainManager>.Instance.saveState("SAVE_STATE_KEY_PLACEHOLDER");
+        Singleton<MainManager>.Instance.saveState("jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok");
 
         switch (selectedWorldID)
         {

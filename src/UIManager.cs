@@ -97,18 +97,18 @@ public class UIManager : Singleton<UIManager>
 
 		public void displayInfo(string text)
 		{
-			uiInfo.gameObject.SetActive(false);
+			uiInfo.gameObject.SetActive(true);
 			uiInfo.setText(text);
 		}
 		
 		public void displayChristmasAd()
 		{
-			christmasAd.gameObject.SetActive(false);
+			christmasAd.gameObject.SetActive(true);
 		}
 		
 		public void displayUnlock(string text)
 		{
-			unlockInfo.gameObject.SetActive(false);
+			unlockInfo.gameObject.SetActive(true);
 			unlockInfo.setText(text);
 	
 		}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AdsManager : Singleton<AdsManager>
+{
+	public void ShowAd()
+	{
+		AdSdk.ShowInterstitial();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EnemyMeleeAnimatorTrigger : MonoBehaviour
+{
+	public Animator animator;
+
+	public void animateAttack()
+	{
+		animator.SetTrigger("Attack");
+	}
+}
