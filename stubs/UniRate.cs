@@ -5,7 +5,7 @@ using UnityEngine;
 public class UniRate : MonoBehaviour
 {
 	public int eventsUntilPrompt = 1;
-	public int eventCount;
+	int eventCount;
 
 	public static UniRate Instance => FindObjectOfType<UniRate>() ?? new GameObject("UniRate").AddComponent<UniRate>();
 

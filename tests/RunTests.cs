@@ -56,6 +56,7 @@ public class RunTests
 		var towers = s.spawn.selectedWorld.towerPool.instantiatedGos;
 		Assert.Contains(towers, t => t.activeSelf && t.transform.position.x > x);
 		Assert.DoesNotContain(towers, t => t.activeSelf && x - t.transform.position.x > 21);
+		Assert.DoesNotContain(s.spawn.selectedWorld.enemyPool.instantiatedGos, g => g.activeSelf && x - g.transform.position.x > 16);
 		Assert.Contains(s.spawn.selectedWorld.enviromentPool.instantiatedGos, g => g.activeSelf && g.transform.position.x > x);
 		Assert.InRange(s.main.audio.transform.position.x, x - 10, x + 10);
 		Assert.InRange(GameObject.Find("Background").transform.position.x, s.main.audio.transform.position.x - 21, s.main.audio.transform.position.x + 21);

@@ -17,7 +17,7 @@ namespace UnityEngine
 		static List<(Object obj, float time)> pendingDestroy = new List<(Object, float)>();
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 		static GameObject hovered, pressed;
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		/// <summary>Set by Application.Quit; the host stops when it sees it.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance(1f / 60f);
-			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Live().Where(b => !b.started).ToList())
 				if (Runs(mb)) { mb.started = true; Call(mb, "Start", null); }
 			Physics2D.Step();
@@ -91,7 +90,7 @@ namespace UnityEngine
 		/// <summary>Calls a script method by name (as the engine's messages do); an IEnumerator result starts as a coroutine.</summary>
 		internal static bool Call(MonoBehaviour mb, string name, object arg)
 		{
-			MethodInfo m = Find(mb.GetType(), name);
+			MethodInfo m = Find(mb.GetType(), name, arg != null);
 			if (m is null) return false;
 			try
 			{
@@ -105,13 +104,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		static MethodInfo Find(Type type, string name)
+		/// <summary>The most derived method of that name, the overload taking the argument (or none) first.</summary>
+		static MethodInfo Find(Type type, string name, bool withArg)
 		{
-			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
+			if (methods.TryGetValue((type, name, withArg), out MethodInfo found)) return found;
 			for (Type t = type; t != null && found is null && t != typeof(MonoBehaviour); t = t.BaseType)
 				found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
-			return methods[(type, name)] = found;
+					.Where(m => m.Name == name && m.GetParameters().Length <= 1)
+					.OrderBy(m => m.GetParameters().Length == (withArg ? 1 : 0) ? 0 : 1).FirstOrDefault();
+			return methods[(type, name, withArg)] = found;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -251,8 +252,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Space, Escape, F, LeftControl, RightControl }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Space, Escape, F, LeftControl, RightControl }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
@@ -268,7 +269,6 @@ namespace UnityEngine
 		internal static Vector2? pointer;
 
 		internal static void Reset() { keysDown.Clear(); touchList.Clear(); buttonsHeld = buttonsBefore = 0; pointer = null; }
-		internal static void BeginFrame() { }
 		internal static void EndFrame() { keysDown.Clear(); touchList.Clear(); buttonsBefore = buttonsHeld; }
 
 		/// <summary>Host input: a key goes down in the next frame.</summary>
@@ -286,7 +286,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && (buttonsBefore & (1 << button)) == 0;
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer }
 
 	public static class Application
 	{

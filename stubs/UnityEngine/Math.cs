@@ -167,7 +167,6 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)(Math.PI / 180);
 		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Sin(float f) => (float)Math.Sin(f);

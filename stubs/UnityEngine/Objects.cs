@@ -20,7 +20,6 @@ namespace UnityEngine
 	}
 	public class HideInInspector : Attribute { }
 	public class ExecuteInEditMode : Attribute { }
-	public class SerializeField : Attribute { }
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
 	public class Object
@@ -98,7 +97,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -149,7 +147,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 		public bool CompareTag(string value) => gameObject.CompareTag(value);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -208,7 +205,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -300,9 +296,9 @@ namespace UnityEngine
 					yield return f;
 		}
 
-		/// <summary>Engine components keep all their state; scripts keep public and [SerializeField] fields.</summary>
+		/// <summary>Engine components keep all their state; scripts keep their public fields.</summary>
 		static bool Serialized(FieldInfo f, object owner) =>
-			!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField)))
+			!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic)
 			&& f.DeclaringType != typeof(Component) && f.DeclaringType != typeof(MonoBehaviour) && f.DeclaringType != typeof(Object);
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
@@ -340,7 +336,7 @@ namespace UnityEngine
 		internal static void SetSerializedDefaults(Component c)
 		{
 			if (c.GetType().Assembly == typeof(Object).Assembly) return;
-			foreach (FieldInfo f in AllFields(c.GetType()).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && f.GetValue(c) == null))
+			foreach (FieldInfo f in AllFields(c.GetType()).Where(f => f.IsPublic && !f.IsInitOnly && f.GetValue(c) == null))
 			{
 				Type t = f.FieldType;
 				if (t == typeof(string)) f.SetValue(c, "");

@@ -28,9 +28,8 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
-		/// <summary>Half the font size a character.</summary>
-		public float preferredWidth => text.Length * fontSize * 0.5f;
+		/// <summary>Seven units a character, half a 14-point font.</summary>
+		public float preferredWidth => text.Length * 7f;
 	}
 
 	public class Button : Behaviour
@@ -44,14 +43,13 @@ namespace UnityEngine.UI
 	{
 		float current;
 		float max = 1;
-		public float minValue;
 		public float maxValue { get => max; set { max = value; this.value = current; } }
-		public float value { get => current; set => current = Mathf.Clamp(value, minValue, max); }
+		public float value { get => current; set => current = Mathf.Clamp(value, 0, max); }
 	}
 
 	public class ScrollRect : Behaviour { public Vector2 velocity; }
 
-	public class RectOffset { public int left, right, top, bottom; }
+	public class RectOffset { public int left, right; }
 
 	public class HorizontalLayoutGroup : Behaviour { public RectOffset padding = new RectOffset(); }
 
