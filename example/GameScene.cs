@@ -51,7 +51,6 @@ public partial class GameScene
 		hills.transform.localScale = new Vector3(20, 6, 1);
 		hills.gameObject.AddComponent<ParallaxElem>().parallaxCamera = cam;
 		var playButton = Add<UIButton2>("PlayButton", r, -5, 5);
-		playButton.target = null;
 		playButton.method = "setWorldSelect";
 		playButton.tweenProperties.Scale = new Vector3(1.2f, 1.2f, 1);
 		playButton.tweenProperties.Color = Color.gray;

@@ -5,7 +5,9 @@ using UnityEngine;
 
 public class CharacterController2D : MonoBehaviour
 {
+#pragma warning disable CS0067 // never raised: there are no walls to collide with
 	public event Action<RaycastHit2D> onControllerCollidedEvent;
+#pragma warning restore CS0067
 	public event Action<Collider2D> onTriggerEnterEvent;
 	public event Action<Collider2D> onTriggerStayEvent;
 	public event Action<Collider2D> onTriggerExitEvent;

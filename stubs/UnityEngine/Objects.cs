@@ -298,7 +298,7 @@ namespace UnityEngine
 
 		/// <summary>Engine components keep all their state; scripts keep their public fields.</summary>
 		static bool Serialized(FieldInfo f, object owner) =>
-			!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic)
+			!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic)
 			&& f.DeclaringType != typeof(Component) && f.DeclaringType != typeof(MonoBehaviour) && f.DeclaringType != typeof(Object);
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
@@ -323,7 +323,7 @@ namespace UnityEngine
 					return copy;
 			}
 			Type type = value.GetType();
-			if (type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
 			{
 				object copy = Activator.CreateInstance(type);
 				foreach (FieldInfo f in AllFields(type)) f.SetValue(copy, Remap(f.GetValue(value), map));
@@ -342,7 +342,7 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, "");
 				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-				else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)) f.SetValue(c, Activator.CreateInstance(t));
 			}
 		}
 	}
