@@ -43,12 +43,12 @@ static class SceneKit
 		return go;
 	}
 
-	public static BoxCollider2D Box(string name, Transform parent, string tag, float x, float y, float w, float h, bool trigger = true)
+	public static BoxCollider2D Box(string name, Transform parent, string tag, float x, float y, float w, float h)
 	{
 		BoxCollider2D box = Add<BoxCollider2D>(name, parent, x, y);
 		box.tag = tag;
 		box.size = new Vector2(w, h);
-		box.isTrigger = trigger;
+		box.isTrigger = true;
 		return box;
 	}
 }

@@ -297,13 +297,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>Engine components keep all their state; scripts keep their public fields.</summary>
-		static bool Serialized(FieldInfo f, object owner) =>
+		static bool Serialized(FieldInfo f) =>
 			!f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.DeclaringType.Assembly == typeof(Object).Assembly || f.IsPublic)
 			&& f.DeclaringType != typeof(Component) && f.DeclaringType != typeof(MonoBehaviour) && f.DeclaringType != typeof(Object);
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
-			foreach (FieldInfo f in AllFields(from.GetType()).Where(f => Serialized(f, from)))
+			foreach (FieldInfo f in AllFields(from.GetType()).Where(Serialized))
 				f.SetValue(to, Remap(f.GetValue(from), map));
 		}
 
