@@ -130,9 +130,11 @@ public partial class GameScene
 		w.distanceBetweenEvn = 20;
 		w.towerSpawnDistance = 30;
 		w.enviromentPool = BuildPool("Scenery", w.transform, 5, Scenery(id));
-		w.towerPool = BuildPool("Towers", w.transform, 5, Tower());
+		// Up to eight towers, each with an enemy and a shielder, are alive at once: from 20 behind the knight
+		// to spawnDistance ahead at gaps as small as 6.5, and the one placed past that.
+		w.towerPool = BuildPool("Towers", w.transform, 8, Tower());
 		w.enemyPool = BuildPool("Enemies", w.transform, 4, Enemy("Melee", true), Archer());
-		w.secondaryEnemyPool = BuildPool("Shielders", w.transform, 3, Enemy("Shielder", false));
+		w.secondaryEnemyPool = BuildPool("Shielders", w.transform, 8, Enemy("Shielder", false));
 		w.cameraBG = Add<SpriteRenderer>("Sky" + id, camera ?? prefabs.transform, 0, 0).gameObject;
 		return w;
 	}

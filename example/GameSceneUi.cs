@@ -140,7 +140,7 @@ public partial class GameScene
 			Transform t = row.transform;
 			row.id = id;
 			row.name = skinNames[id];
-			row.progressDone = goals[id];
+			row.progressDone = goals[id] > 0 ? goals[id] : 1;
 			row.title = Label("RowTitle" + id, t);
 			row.showcase = Ui<Image>("RowShowcase" + id, t);
 			row.equipButton = Button("Equip" + id, t, null);

@@ -41,6 +41,7 @@ public class SpawnManager : Singleton<SpawnManager>
         ui.returnToStart();
 
         GooglePlayGames.PlayGamesPlatform.Activate();
+        Singleton<MainManager>.Instance.loadSkinsFromAchievements();
         
         latestPos = 0;
         enemykillCount = 0;

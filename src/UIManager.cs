@@ -86,9 +86,8 @@ public class UIManager : Singleton<UIManager>
 					break;
 			}
 
-			// Resets the previous choice to the first item and retints every entry so a new unlock
-			// shows at once.
-			skinSelect.prevSelCharSkin = skinSelect.scrollChars.characters[0];
+			// Clears the previous choice and retints every entry so a new unlock shows at once.
+			skinSelect.prevSelCharSkin = null;
 			foreach (var character in skinSelect.scrollChars.characters)
 			{
 				character.setAvailable();
@@ -174,15 +173,15 @@ public class UIManager : Singleton<UIManager>
 			btnSecret = 0;
 			if (leaderboardID == 1)
 			{
-				PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_STONE_LEADERBOARD_ID");
+				PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER_2");
 			}
 			else if (leaderboardID == 2)
 			{
-				PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_IRON_LEADERBOARD_ID");
+				PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER_3");
 			}
 			else
 			{
-				PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_NORMAL_LEADERBOARD_ID");
+				PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER_1");
 			}
 		}
 

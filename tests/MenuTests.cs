@@ -20,6 +20,7 @@ public class MenuTests
 		Assert.False(Kit.Active("SoundOn"));
 		Kit.Click("SoundOff");
 		Assert.Equal(1, AudioListener.volume);
+		Assert.True(Kit.Active("RemoveAds"));
 
 		Kit.Click("Start");
 		Assert.True(Kit.Active("WorldSelect"));
@@ -28,6 +29,9 @@ public class MenuTests
 		Input.PressKey(KeyCode.Escape);
 		Host.Frames(1);
 		Assert.True(EngineLoop.QuitRequested);
+
+		Kit.Game(null, "{\"worldHS\":[0,0,0],\"adsEnabled\":false}");
+		Assert.False(Host.Click("RemoveAds"));
 	}
 
 	[Fact]
@@ -160,9 +164,9 @@ public class MenuTests
 			s.ui.displayLeaderboard(1);
 			s.ui.displayLeaderboard(2);
 		});
-		Assert.Contains("[Leaderboard screen] YOUR_NORMAL_LEADERBOARD_ID", log);
-		Assert.Contains("[Leaderboard screen] YOUR_STONE_LEADERBOARD_ID", log);
-		Assert.Contains("[Leaderboard screen] YOUR_IRON_LEADERBOARD_ID", log);
+		Assert.Contains("[Leaderboard screen] LEADERBOARD_ID_PLACEHOLDER_1", log);
+		Assert.Contains("[Leaderboard screen] LEADERBOARD_ID_PLACEHOLDER_2", log);
+		Assert.Contains("[Leaderboard screen] LEADERBOARD_ID_PLACEHOLDER_3", log);
 		Assert.Contains("[Achievements screen]", log);
 	}
 
@@ -171,10 +175,10 @@ public class MenuTests
 	{
 		Kit.Game();
 		GameObject.Find("MainManager").SendMessage("Pause", 1);
-		Host.Frames(55);
+		Host.Frames(50);
 		Assert.Equal(0.1f, Time.timeScale);
 		Assert.Equal(1 / 600f, Time.deltaTime, 5);
-		Host.Frames(10);
+		Host.Frames(15);
 		Assert.Equal(1f, Time.timeScale);
 	}
 

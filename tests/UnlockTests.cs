@@ -1,6 +1,8 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 public class UnlockTests
@@ -20,6 +22,10 @@ public class UnlockTests
 		Assert.Equal("你解锁了一个新皮肤：暗影领主!", s.ui.unlockInfo.text.text);
 		Assert.True(Kit.Active("UnlockInfo"));
 		Assert.Contains("\"skins\":[0,3]", Kit.Save(data));
+		s.spawn.hasPlayed = true;
+		Kit.Click("Start", "World0");
+		Host.Frames(2);
+		Assert.Equal("原装款式", s.ui.skinSelect.charActionUSE.titleText.text);
 
 		s.main.addStats(0, 0, 1, 1, 0, 0, 1);
 		Assert.Equal(new[] { 0, 3, 4, 5, 2 }, s.main.unlockedSkins);
@@ -93,8 +99,11 @@ public class UnlockTests
 		File.WriteAllText(Path.Combine(data, "playgames.json"),
 			"{\"achievements\":{\"ACHIEVEMENT_ID_SKIN_2\":100,\"ACHIEVEMENT_ID_SKIN_9\":100,\"ACHIEVEMENT_ID_SKIN_5\":50},\"scores\":{}}");
 		GameScene s = Kit.Game(data);
-		s.main.loadSkinsFromAchievements();
 		Assert.Equal(new[] { 0, 2, 9 }, s.main.unlockedSkins);
 		Assert.Contains("\"skins\":[0,2,9]", Kit.Save(data));
+		Kit.Click("Skins");
+		Assert.Equal("维京人", GameObject.Find("RowTitle2").GetComponent<Text>().text);
+		s.ui.skinSelect.gameObject.SetActive(true);
+		Assert.Equal(1f, s.ui.skinSelect.scrollChars.characters.First(c => c.index == 2).showcase.color.a);
 	}
 }

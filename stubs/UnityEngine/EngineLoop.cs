@@ -237,18 +237,23 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
+		/// <summary>Advances 1/60 s a frame and follows real time within a frame, so a busy wait ends.</summary>
+		public static float realtimeSinceStartup => frameRealtime + (float)sinceFrame.Elapsed.TotalSeconds;
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 
-		internal static void Reset() { timeScale = 1; deltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
+		static float frameRealtime;
+		static readonly System.Diagnostics.Stopwatch sinceFrame = new System.Diagnostics.Stopwatch();
+
+		internal static void Reset() { timeScale = 1; deltaTime = time = frameRealtime = 0; frameCount = 0; sinceFrame.Restart(); }
 
 		internal static void Advance(float unscaled)
 		{
 			frameCount++;
 			deltaTime = unscaled * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += unscaled;
+			frameRealtime = realtimeSinceStartup + unscaled;
+			sinceFrame.Restart();
 		}
 	}
 
