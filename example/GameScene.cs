@@ -198,7 +198,6 @@ public partial class GameScene
 	{
 		EnemyShootingArrow archer = EnemyParts<EnemyShootingArrow>("Archer", out GameObject go);
 		archer.bow = Node("Bow", go.transform, 0, 1.2f);
-		archer.currentArrow = Arrow(archer.bow.transform);
 		archer.arrowPrefab = Arrow(prefabs.transform).gameObject;
 		return go;
 	}

@@ -32,7 +32,8 @@ public class EnemyShootingArrow : Enemy
         trigger.enabled = true;
         hitBox.enabled = true;
         deathsprite.transform.gameObject.SetActive(false);
-        currentArrow.gameObject.SetActive(false);
+        if (currentArrow != null)
+            currentArrow.gameObject.SetActive(false);
     }
 
     private void Update()

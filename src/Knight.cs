@@ -189,6 +189,7 @@ public class Knight : Singleton<Knight>
 					spriteAnimator.SetTrigger("Attack");
 					audioDash.Play();
 					amountDashes++;
+					attackMultiCurrent++;
 					immune = true;
 					
 					currentLerpTime = 0.45f;

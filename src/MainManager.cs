@@ -351,6 +351,7 @@ public class MainManager : Singleton<MainManager> {
             }
 
 			Singleton<SpawnManager>.Instance.HighScore = data.score;
+			Singleton<SpawnManager>.Instance.hasPlayed = data.hasPlayed;
 			// Skin and audio are applied as soon as values load, so knight and audio sources must
 			// already be assigned.
 			knight.equipSkin(data.equippedSkin);
@@ -377,6 +378,7 @@ public class MainManager : Singleton<MainManager> {
 				unlockedSkins.AddRange (data.skins);
 				Debug.Log (data.skins.Count);
 			}
+			unlockedWorlds = data.worlds;
 
 
 			worldHighscores = new List<int>{0,0,0};

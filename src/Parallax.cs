@@ -69,19 +69,19 @@ public class Parallax : MonoBehaviour
 		
 		float objectNewPos = transform.position.x + parallax;
 		Vector3 newPos = new Vector3 (objectNewPos, this.transform.position.y, this.transform.position.z);
-		this.transform.position = new Vector2 (objectNewPos, transform.position.y);
+		this.transform.position = newPos;
 		
 		// Jumps by exactly one width so the seam is hidden: camera 10, width 20, x -12 becomes 8.
 		if (transform.position.x < posCamLeft) 
 		{
 			float diffX = posCamLeft - transform.position.x;
-			this.transform.position =  new Vector3 (camPos - diffX, transform.position.y);
+			this.transform.position =  new Vector3 (camPos - diffX, transform.position.y, transform.position.z);
 		}
 		
 		else if (transform.position.x > posCamRight)
 		{
 			float diffX = transform.position.x - posCamRight;
-			this.transform.position = new Vector3 (camPos + diffX, transform.position.y);
+			this.transform.position = new Vector3 (camPos + diffX, transform.position.y, transform.position.z);
 		}
 		
 		// Stored after moving, so the next frame uses only that frame's camera travel.

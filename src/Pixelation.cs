@@ -6,7 +6,7 @@ public class Pixelation : MonoBehaviour
 	
 	void Start()
 	{
-		int ratio = Mathf.RoundToInt (Screen.width / Screen.height);
+		int ratio = Mathf.RoundToInt ((float)Screen.width / Screen.height);
 		renderTexture.width = NearestSuperiorPowerOf2 (Mathf.RoundToInt(renderTexture.width * ratio));
 		Debug.Log("(Pixelation)(Start)renderTexture.width: " + renderTexture.width);
 	}

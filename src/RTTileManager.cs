@@ -151,8 +151,7 @@ public class RTTileManager : Singleton<RTTileManager>
 	}
 
 	/// <summary>
-	/// Nothing saved leaves the grid empty; saved data larger than the current grid would index
-	/// past its end.
+	/// Nothing saved leaves the grid empty; saved tiles outside the current grid are skipped.
 	/// </summary>
 	public void Load()
 	{
@@ -164,9 +163,9 @@ public class RTTileManager : Singleton<RTTileManager>
 			return;
 
 		List<JSONValue> columnList = JSONArray.Parse (json).ToList ();
-		for (int i = 0; i < columnList.Count; i++) {
+		for (int i = 0; i < columnList.Count && i < tiles.Count; i++) {
 			List<JSONValue> tileList = columnList [i].Array.ToList ();
-			for (int j = 0; j < tileList.Count; j++) {
+			for (int j = 0; j < tileList.Count && j < tiles[i].Count; j++) {
 				JSONObject tileJson = tileList [j].Obj;
 
 				bool spawnable = tileJson.GetBoolean("Spawnable");

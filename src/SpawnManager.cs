@@ -150,9 +150,8 @@ public class SpawnManager : Singleton<SpawnManager>
             }
             
             // The score is only saved if it is below 1.1 times distance + 20 per kill + combo
-            // total. This uses integer division, so any quotient under 2 passes. A distance, kill
-            // and combo sum of 0 throws DivideByZeroException.
-            if ((int)score / ((int)player.localPosition.x + enemykillCount * 20 + comboTotal) < 1.1)
+            // total. A distance, kill and combo sum of 0 fails the check.
+            if (score / ((int)player.localPosition.x + enemykillCount * 20 + comboTotal) < 1.1)
             {
                 Singleton<MainManager>.Instance.setHighscoreResult(selectedWorldID, (int)score, "jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok2");
                 Debug.Log("SAVED SCORE:   " + Singleton<MainManager>.Instance.getHighscoreResult(selectedWorldID));

@@ -40,7 +40,5 @@ public class UIGameOver : MonoBehaviour
 	public void disableAdsBtn()
 	{
 		adBtn.gameObject.SetActive(Singleton<MainManager>.Instance.adsEnabled);
-		// The button always ends hidden; the second call overrides the ads setting.
-		adBtn.gameObject.SetActive(false);
 	}
 }

@@ -203,7 +203,7 @@ public class MenuTests
 		Assert.True(alphas.Max() > 0.9f && alphas.Skip(40).Min() < 0.1f);
 
 		Assert.False(Kit.Active("iOSOnly"));
-		Assert.Equal(512, s.main.audio.GetComponent<Pixelation>().renderTexture.width);
+		Assert.Equal(1024, s.main.audio.GetComponent<Pixelation>().renderTexture.width);
 
 		Input.SetPointer(new Vector2(-5, 5), 1);
 		Host.Frames(30);

@@ -38,6 +38,9 @@ public class RunTests
 		Input.BeginTouch(new Vector2(100, 500));
 		Host.Frames(1);
 		Assert.Equal(2, s.knight.jumpMultiCurrent);
+		int dashes = s.knight.amountDashes;
+		for (int i = 0; i < 3; i++) { Input.PressKey(KeyCode.F); Host.Frames(3); }
+		Assert.Equal(dashes + 2, s.knight.amountDashes);
 		Host.Frames(60);
 		Assert.Equal(0, knight.position.y);
 
@@ -139,12 +142,13 @@ public class RunTests
 		Kit.Click("Start", "World0");
 		Host.Frames(3);
 		Take(s.spawn.selectedWorld.towerPool, "Tower", 5).transform.position = new Vector3(5, 1);
-		var archer = Take(s.spawn.selectedWorld.enemyPool, "Archer", 8).GetComponent<EnemyShootingArrow>();
+		EnemyShootingArrow archer = null;
+		Assert.DoesNotContain("ERROR", Kit.Log(() => archer = Take(s.spawn.selectedWorld.enemyPool, "Archer", 8).GetComponent<EnemyShootingArrow>()));
 		bool fired = false;
 		for (int i = 0; i < 300; i++)
 		{
 			Host.Frames(1);
-			fired |= archer.currentArrow.GetComponent<Rigidbody2D>() != null && archer.currentArrow.gameObject.activeSelf;
+			fired |= archer.currentArrow != null && archer.currentArrow.GetComponent<Rigidbody2D>() != null && archer.currentArrow.gameObject.activeSelf;
 			if (fired && !archer.currentArrow.gameObject.activeSelf) break;
 		}
 		Assert.True(fired);
@@ -181,6 +185,7 @@ public class RunTests
 		Host.Frames(10);
 		int score = (int)s.spawn.score;
 		Assert.True(Kit.Active("GameOver"));
+		Assert.True(Kit.Active("GameOverRemoveAds"));
 		Assert.Equal(score.ToString(), s.ui.gameOverScreen.scoreValue.text);
 		Assert.True(Kit.Active("NewBest"));
 		Assert.Equal(score, s.main.getHighscoreResult(0));
@@ -201,6 +206,7 @@ public class RunTests
 	{
 		s.knight.transform.position = new Vector3(x, 0);
 		s.spawn.score = score;
+		s.knight.state = Knight.playerState.Dead;
 		string log = Kit.Log(() => { s.spawn.gameOver(); Host.Frames(30); });
 		s.spawn.resetSpawn(false);
 		return log;
@@ -213,13 +219,14 @@ public class RunTests
 		Kit.Play(s);
 		s.main.setHighscoreResult(0, 500, "wrong");
 		Assert.Equal(0, s.main.getHighscoreResult(0));
+		Assert.Contains("FALSE HIGHSCORE", Die(s, 0.5f, 0.5f));
 
-		Assert.DoesNotContain("UniRate", Die(s, 50, 99));
+		Assert.DoesNotContain("UniRate", Die(s, 95, 99));
 		Assert.Equal(99, s.main.getHighscoreResult(0));
 		Assert.Contains("FALSE HIGHSCORE", Die(s, 50, 120));
 		Assert.Equal(99, s.main.getHighscoreResult(0));
-		Assert.Contains("UniRate: [rate this game?]", Die(s, 200, 300));
-		Assert.Equal(300, s.main.getHighscoreResult(0));
+		Assert.Contains("UniRate: [rate this game?]", Die(s, 200, 210));
+		Assert.Equal(210, s.main.getHighscoreResult(0));
 
 		Die(s, 60, 60);
 		Assert.Equal(3, s.spawn.round);

@@ -13,10 +13,14 @@ public class SaveTests
 		Assert.Contains("\"worldHS\":[0,0,0]", first);
 		Assert.Contains("\"adsEnabled\":true", first);
 
+		Kit.Play(s);
 		s.main.totalDashes = 7;
 		s.main.equippedSkin = 3;
+		s.main.unlockedWorlds.Add(1);
 		s.main.unlockSkin(3);
 		GameScene again = Kit.Game(data);
+		Assert.True(again.spawn.hasPlayed);
+		Assert.Equal(new[] { 0, 1 }, again.main.unlockedWorlds);
 		Assert.Equal(7, again.main.totalDashes);
 		Assert.Equal(3, again.main.equippedSkin);
 		Assert.Equal("KnightSkin3(Clone)", again.knight.spriteAnimator.name);
