@@ -333,7 +333,7 @@ public class Knight : Singleton<Knight>
 	}
 	#endregion
 
-	#region FFFFivefsdfdsa
+	#region Respawn, hits and death
 	public void Respawn()
 	{
 		if (spriteAnimator == null)

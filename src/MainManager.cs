@@ -137,52 +137,52 @@ public class MainManager : Singleton<MainManager> {
 	public int getSkinProgress(int id)
 	{
 		//totalArchersKilled, totalDashes, totalMeters, totalScore, etc
-		int returnint = 0;
+		int progress = 0;
 
 		switch(id) 
 		{
 			//"100 Game Rounds"
 			case 0:
-				returnint = 1;
+				progress = 1;
 				break;
 			//"Another Day At the office"
 			case 1:
-				returnint = 0;
+				progress = 0;
 				break;
 			//"5000 Meters Traveled"
 			case 2: 
-				returnint = totalMetersRun;
+				progress = totalMetersRun;
 				break;
 			//"Kill 100 Archers"
 			case 3:
-				returnint = totalArchersKilled;
+				progress = totalArchersKilled;
 				break;
 			//"Score 100.000 points"
 			case 4: 
-				returnint = totalScore;
+				progress = totalScore;
 				break;
 			//"Dash 15.000 times"
 			case 5:
-				returnint = totalDashes;
+				progress = totalDashes;
 				break;
 			//"Find the Mummy"
 			case 6: 
-				returnint = 0;
+				progress = 0;
 				break;
 			//"Find the Witch"
 			case 7: 
-				returnint = 0;
+				progress = 0;
 				break;
 			//"Get 1500 Points in FIELDS"
 			case 8: 
-				returnint = worldHighscores[1];
+				progress = worldHighscores[1];
 				break; 
 			//"Kingly"
 			case 9:
-				returnint = 0;
+				progress = 0;
 				break;
 		}
-		return returnint;
+		return progress;
 	}
 
 	public void unlockSecretskin(int id)

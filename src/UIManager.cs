@@ -210,10 +210,10 @@ public class UIManager : Singleton<UIManager>
 			window.gameObject.SetActive(true);
 		}
 
-		public void displayComboUi(float cf, float ct, int cc)
+		public void displayComboUi(float comboFactor, float comboTimer, int comboCount)
 		{
 			// The meter is passed the combo factor minus one, so a factor of 1 shows as 0.
-			comboMeter.setCombo(cf-1, ct, cc);
+			comboMeter.setCombo(comboFactor-1, comboTimer, comboCount);
 		}
 
 		public void loadingScr()

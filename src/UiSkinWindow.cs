@@ -37,17 +37,17 @@ public class UiSkinWindow : UiWindow
 	/// </summary>
 	public void refresh()
 	{
-		foreach (UiSkinObject obje in skinUiObjects)
+		foreach (UiSkinObject skinObject in skinUiObjects)
 		{
-			obje.refreshSkins();
+			skinObject.refreshSkins();
 		}
 	}
 
 	public void unequipAll()
 	{
-		foreach (UiSkinObject obje in skinUiObjects)
+		foreach (UiSkinObject skinObject in skinUiObjects)
 		{
-			obje.unequip();
+			skinObject.unequip();
 		}
 	}
 
