@@ -58,7 +58,6 @@ public class EnemyShootingArrow : Enemy
 
             case ShootState.Loading:
                 Vector3 arrowPos = bow.transform.position;
-                Quaternion arrowRot = bow.transform.localRotation;
 
 
                 // The first shot creates the arrow as a child of the bow; later shots reuse the

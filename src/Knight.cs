@@ -77,7 +77,7 @@ public class Knight : Singleton<Knight>
 		{
 			GameObject.Destroy(spriteAnimator.gameObject);
 		}
-		spriteAnimator = GameObject.Instantiate(Skins.ElementAt(index),new Vector3(skinGO.position.x,.55f,skinGO.position.z),Quaternion.identity) as Animator;
+		spriteAnimator = GameObject.Instantiate(Skins.ElementAt(index),new Vector3(skinGO.position.x,.55f,skinGO.position.z),Quaternion.identity);
 		spriteAnimator.transform.parent = skinGO;
 		spriteAnimator.transform.localPosition = new Vector3(0f,.55f,0f);
 		spriteAnimator.GetComponent<AudioSource>().mute = !MainManager.Instance.audioSettingBool;
@@ -227,7 +227,6 @@ public class Knight : Singleton<Knight>
 			normalizedHorizontalSpeed = 1f;
 
 			var smoothedMovementFactor = !_controller.isGrounded ? inAirDamping : groundDamping;
-			float aspeed = 0.4f;
 			if(Time.deltaTime > 0.035)
 			{
 				if (attackMultiplier > 0)

@@ -355,7 +355,6 @@ public class MainManager : Singleton<MainManager> {
 			// Skin and audio are applied as soon as values load, so knight and audio sources must
 			// already be assigned.
 			knight.equipSkin(data.equippedSkin);
-			equippedSkin = 0;
 			equippedSkin = data.equippedSkin;
 			audioSettingBool = data.soundOption;
 			musicSettingBool = data.musicOption;

@@ -22,6 +22,6 @@ public class Pixelation : MonoBehaviour
 	int NearestSuperiorPowerOf2(int n)
 	{
 		// Rounds up to a power of two, e.g. 300 gives 512.
-		return (int)Mathf.Pow(2f, Mathf.Ceil(Mathf.Log((float)n) / Mathf.Log (2f)));
+		return (int)Mathf.Pow(2f, Mathf.Ceil(Mathf.Log(n) / Mathf.Log (2f)));
 	}
 }

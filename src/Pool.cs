@@ -19,7 +19,7 @@ public class Pool : MonoBehaviour
 			{
 				// Each prefab gets eachTowerAmount copies, all created inactive under this object,
 				// so spawning reuses them.
-				GameObject newGo = Instantiate(go, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject newGo = Instantiate(go, Vector3.zero, Quaternion.identity);
 				newGo.transform.parent = gameObject.transform;
 				newGo.SetActive(false);
 				instantiatedGos.Add(newGo);

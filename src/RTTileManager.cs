@@ -117,8 +117,7 @@ public class RTTileManager : Singleton<RTTileManager>
 
 	public RTTileSurrondings GetTileSurroundings(RTTile tile)
 	{
-		RTTileSurrondings r = new RTTileSurrondings (tile, tiles);
-		return r;
+		return new RTTileSurrondings (tile, tiles);
 	}
 
 	/// <summary>

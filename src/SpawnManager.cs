@@ -134,8 +134,7 @@ public class SpawnManager : Singleton<SpawnManager>
 
     public void gameOver()
     {
-        int highScore = 0;
-        highScore = Singleton<MainManager>.Instance.getHighscoreResult(selectedWorldID);
+        int highScore = Singleton<MainManager>.Instance.getHighscoreResult(selectedWorldID);
         playerClass.getComboScore();
         Debug.Log("HIGH SCORE IS " + Singleton<MainManager>.Instance.getHighscoreResult(selectedWorldID));
         StartCoroutine(displayGameOverUI(0.1f, highScore, score));

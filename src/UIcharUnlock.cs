@@ -26,7 +26,7 @@ public class UIcharUnlock : MonoBehaviour
 	{
 		progressDone = Singleton<MainManager>.Instance.getSkinProgress(skin.id);
 		// Divides by goal plus one, so the bar never quite fills: 100 of 100 gives about 0.99.
-		progressBar.value = (float) progressDone /(float) (skin.goalToUnlock+1);
+		progressBar.value = (float) progressDone / (skin.goalToUnlock+1);
 		infoText.text = skin.description + " " + skin.unlockDescription;
 		progressValue.text = progressDone + "/"  + skin.goalToUnlock;
 		titleText.text = skin.skinName;

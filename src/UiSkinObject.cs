@@ -63,11 +63,10 @@ public class UiSkinObject : MonoBehaviour {
 			equipButton.enabled = false;
 			progressBar.gameObject.SetActive(true);
 			progressBar.maxValue = progressDone;
-			var progress0 = 0;
-			progress0 = Singleton<MainManager>.Instance.getSkinProgress(id);
-			progressBar.value = progress0;
+			var progress = Singleton<MainManager>.Instance.getSkinProgress(id);
+			progressBar.value = progress;
 			// With 30 of 120 done this shows 25.0%; a progressDone of zero divides by zero.
-			var percent = (float)progress0/(float)progressDone * 100;
+			var percent = (float)progress/progressDone * 100;
 			progressValue.text = percent.ToString("F1") + "%";
 		}
 		
