@@ -67,7 +67,7 @@ public class Arrow : MonoBehaviour
 		}
 		
 		// Unlike SoftReset, this also clears rotation.
-		this.gameObject.transform.eulerAngles = new Vector3(0,0);
+		this.gameObject.transform.eulerAngles = Vector3.zero;
 	}
 	
 	public void SoftReset ()

@@ -77,7 +77,7 @@ public class EnemyShootingArrow : Enemy
                     currentArrow.transform.position = arrowPos;
    
                 }
-                currentArrow.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+                currentArrow.transform.eulerAngles = Vector3.zero;
 
 
                 state = ShootState.Deciding;

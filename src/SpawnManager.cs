@@ -413,12 +413,12 @@ public class SpawnManager : Singleton<SpawnManager>
         Destroy(selectedWorld.gameObject);
         
         worldSpawner prefab = worlds.ElementAt(worldID);
-        selectedWorld = Instantiate(prefab.gameObject, new Vector3(0, 0, 0), Quaternion.identity).GetComponent<worldSpawner>();
+        selectedWorld = Instantiate(prefab.gameObject, Vector3.zero, Quaternion.identity).GetComponent<worldSpawner>();
         selectedWorld.gameObject.SetActive(true);
-        selectedWorld.cameraBG = Instantiate(prefab.cameraBG, new Vector3(0, 0, 0), Quaternion.identity);
+        selectedWorld.cameraBG = Instantiate(prefab.cameraBG, Vector3.zero, Quaternion.identity);
         selectedWorld.cameraBG.SetActive(true);
         selectedWorld.cameraBG.transform.parent = MainManager.Instance.audio.transform;
-        selectedWorld.cameraBG.transform.localPosition = new Vector3(0, 0, 0);
+        selectedWorld.cameraBG.transform.localPosition = Vector3.zero;
     }
     
     
